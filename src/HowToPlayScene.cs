@@ -21,6 +21,14 @@ namespace SpriteTest
 		private SpriteTile credits;
 		private int repeat;
 		
+		public HowToPlayScene()
+		{
+			credits_tinfo = new TextureInfo("/Application/assets/credits.png");
+			credits = new SpriteTile(credits_tinfo);
+			AddChild(credits);
+			ScheduleUpdate();
+		}
+		
 		public override void Update(float dt)
 		{
 			GamePadData gamePadData = GamePad.GetData(0);

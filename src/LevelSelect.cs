@@ -21,6 +21,7 @@ namespace SpriteTest
 		/// Holds the chosen character as decimal text, rewritten each time a level is entered.
 		/// </summary>
 		const string SAVE_FILE3 = "/Documents/character.dat";
+		const string SAVE_FILE2 = "/Documents/unlock.dat";
 		~LevelSelect()
 		{
 			RemoveAllChildren(true);
@@ -83,6 +84,63 @@ namespace SpriteTest
 		/// 0, so a held direction steps about every 10 frames.
 		/// </summary>
 		int repeat = 0;
+		
+		public LevelSelect(int cursor)
+		{
+			this.cursor = cursor;
+			unlockedtext = File.Exists(SAVE_FILE2) ? File.ReadAllText(SAVE_FILE2) : "1";
+			unlocked = Convert.ToInt32(unlockedtext);
+			charactertext = File.Exists(SAVE_FILE3) ? File.ReadAllText(SAVE_FILE3) : "1";
+			character = Convert.ToInt32(charactertext);
+			ground_tinfo = new TextureInfo("/Application/assets/ground.png");
+			cave_tinfo = new TextureInfo("/Application/assets/cave.png");
+			lock_tinfo = new TextureInfo("/Application/assets/lock.png");
+			cursor_tinfo = new TextureInfo("/Application/assets/cursor.png");
+			dude_tinfo = new TextureInfo("/Application/assets/dude.png");
+			dudette_tinfo = new TextureInfo("/Application/assets/dudette.png");
+			dud_tinfo = new TextureInfo("/Application/assets/dud.png");
+			durd_tinfo = new TextureInfo("/Application/assets/durd.png");
+			brotha_tinfo = new TextureInfo("/Application/assets/brotha.png");
+			sista_tinfo = new TextureInfo("/Application/assets/sista.png");
+			lr_tinfo = new TextureInfo("/Application/assets/lr.png");
+			font = new Font(FontAlias.System, 32, FontStyle.Regular);
+			fontmap = new FontMap(font, 512);
+			ground = new SpriteTile(ground_tinfo);
+			AddChild(ground);
+			for(int n = 1; n <= 53; n++)
+			{
+				SpriteTile tile = new SpriteTile(n <= unlocked ? cave_tinfo : lock_tinfo);
+				tile.Position = TilePosition(n);
+				AddChild(tile);
+			}
+			cursorbox = new SpriteTile(cursor_tinfo);
+			cursorbox.Position = TilePosition(cursor);
+			dude = new SpriteTile(dude_tinfo);
+			dude.Position = position;
+			lr = new SpriteTile(lr_tinfo);
+			lr.Position = new Vector2(position.X - 64, position.Y);
+			levelnum2 = new Label("", fontmap);
+			levelnum2.Color = Colors.Black;
+			levelnum2.Position = new Vector2(402, 498);
+			levelnum = new Label("", fontmap);
+			levelnum.Position = new Vector2(400, 500);
+			AddChild(cursorbox);
+			AddChild(dude);
+			AddChild(lr);
+			AddChild(levelnum2);
+			AddChild(levelnum);
+			ScheduleUpdate();
+		}
+		
+		/// <summary>
+		/// Lower-left corner of tile n on the 960x544 screen, the rectangle the touch code tests,
+		/// whose edges it measures from the top.
+		/// </summary>
+		private Vector2 TilePosition(int n)
+		{
+			int row = (n - 1) / 10;
+			return new Vector2(offsetx + (n - 1) % 10 * spacing + (row == 5 ? 270 : 0), 544 - offsety - row * spacing - tilesize);
+		}
 		
 		public override void Update(float dt)
 		{
@@ -436,6 +494,8 @@ namespace SpriteTest
 				// Both labels always show the same text.
 				levelnum2.Text = levelnum.Text;
 			}
+				cursorbox.Position = TilePosition(cursor);
+				dude.TextureInfo = new TextureInfo[] {dude_tinfo, dudette_tinfo, dud_tinfo, durd_tinfo, brotha_tinfo, sista_tinfo}[character - 1];
 				
 			}
 			

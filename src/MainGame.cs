@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Audio;
 using Sce.PlayStation.Core.Graphics;
@@ -76,6 +77,157 @@ namespace SpriteTest
 		private int[,] tileType;
 		private Random rand;
 		private int emptyspace;
+		private List<SpriteTile> enemies = new List<SpriteTile>();
+		
+		public MainGame(int stage)
+		{
+			this.stage = stage;
+			stagetext = File.Exists(SAVE_FILE2) ? File.ReadAllText(SAVE_FILE2) : "1";
+			unlocked = Convert.ToInt32(stagetext);
+			charactertext = File.Exists(SAVE_FILE3) ? File.ReadAllText(SAVE_FILE3) : "1";
+			character = Convert.ToInt32(charactertext);
+			dude_tinfo = new TextureInfo("/Application/assets/dude.png");
+			dudette_tinfo = new TextureInfo("/Application/assets/dudette.png");
+			dud_tinfo = new TextureInfo("/Application/assets/dud.png");
+			durd_tinfo = new TextureInfo("/Application/assets/durd.png");
+			brotha_tinfo = new TextureInfo("/Application/assets/brotha.png");
+			sista_tinfo = new TextureInfo("/Application/assets/sista.png");
+			bomb_tinfo = new TextureInfo("/Application/assets/bomb.png");
+			ground_tinfo = new TextureInfo("/Application/assets/ground.png");
+			rock_tinfo = new TextureInfo("/Application/assets/rock.png");
+			block_tinfo = new TextureInfo("/Application/assets/block.png");
+			howto_textinfo = new TextureInfo("/Application/assets/howto.png");
+			boom = new Sound("/Application/assets/boom.wav");
+			boomplayer = boom.CreatePlayer();
+			bgm = new Bgm("/Application/assets/bgm.mp3");
+			bgmPlayer = bgm.CreatePlayer();
+			bgmPlayer.Play();
+			font = new Sce.PlayStation.Core.Imaging.Font(Sce.PlayStation.Core.Imaging.FontAlias.System, 32, Sce.PlayStation.Core.Imaging.FontStyle.Regular);
+			fontmap = new FontMap(font, 512);
+			synctime = 30;
+			movespeed = 4;
+			tilesize = 64;
+			squishtime = 60;
+			// The level generator, 51, is new each time; every other stage is the same each time.
+			rand = stage == 51 ? new Random() : new Random(stage);
+			ground = new SpriteTile(ground_tinfo);
+			AddChild(ground);
+			enemycount = stage == 52 ? 50 : 1 + stage / 5;
+			tileType = new int[960 / tilesize, 544 / tilesize];
+			for(int i = 0; i < enemycount; i++)
+			{
+				int x, y;
+				// Each enemy takes a free tile at least three steps from the player's start in the
+				// lower-left corner.
+				do
+				{
+					x = rand.Next(tileType.GetLength(0));
+					y = rand.Next(tileType.GetLength(1));
+				}
+				while(tileType[x, y] != 0 || x + y < 3);
+				tileType[x, y] = 1;
+				SpriteTile enemy = new SpriteTile(dud_tinfo);
+				enemy.Position = new Sce.PlayStation.Core.Vector2(x * tilesize, y * tilesize);
+				enemies.Add(enemy);
+				AddChild(enemy);
+			}
+			dude = new SpriteTile(new TextureInfo[] {dude_tinfo, dudette_tinfo, dud_tinfo, durd_tinfo, brotha_tinfo, sista_tinfo}[character - 1]);
+			dynamite = new SpriteTile(bomb_tinfo);
+			dynamite.Visible = false;
+			AddChild(dude);
+			AddChild(dynamite);
+			howtoplay = new SpriteTile(howto_textinfo);
+			Menudude = new SpriteList(dude_tinfo);
+			Menudude.AddChild(new SpriteTile(dude_tinfo) { Position = new Sce.PlayStation.Core.Vector2(300, 300) });
+			Menubomb = new SpriteList(bomb_tinfo);
+			Menubomb.AddChild(new SpriteTile(bomb_tinfo) { Position = new Sce.PlayStation.Core.Vector2(600, 300) });
+			pausemenu = new Label("Paused", fontmap);
+			pausemenu.Position = new Sce.PlayStation.Core.Vector2(420, 440);
+			Start = new Label("Start: Resume", fontmap);
+			Start.Position = new Sce.PlayStation.Core.Vector2(380, 200);
+			Select = new Label("Select: Level Select", fontmap);
+			Select.Position = new Sce.PlayStation.Core.Vector2(380, 160);
+			Trangle = new Label("Triangle: Resume", fontmap);
+			Trangle.Position = new Sce.PlayStation.Core.Vector2(380, 120);
+			foreach(Node node in new Node[] {howtoplay, Menudude, Menubomb, pausemenu, Start, Select, Trangle})
+			{
+				node.Visible = false;
+				AddChild(node);
+			}
+			ScheduleUpdate();
+		}
+		
+		/// <summary>
+		/// One frame of play: the D-pad moves the player and Cross lights the dynamite where the
+		/// player stands; when its countdown ends it takes each enemy and the player within a tile.
+		/// A caught player only counts squish up.
+		/// </summary>
+		private void Play()
+		{
+			if(squish > 0)
+			{
+				squish++;
+			}
+			else
+			{
+				if((presses.Buttons & GamePadButtons.Left) != 0)
+				{
+					position.X -= movespeed;
+				}
+				if((presses.Buttons & GamePadButtons.Right) != 0)
+				{
+					position.X += movespeed;
+				}
+				if((presses.Buttons & GamePadButtons.Down) != 0)
+				{
+					position.Y -= movespeed;
+				}
+				if((presses.Buttons & GamePadButtons.Up) != 0)
+				{
+					position.Y += movespeed;
+				}
+				position.X = Math.Max(0, Math.Min(position.X, 960 - tilesize));
+				position.Y = Math.Max(0, Math.Min(position.Y, 544 - tilesize));
+				dude.Position = position;
+				if((presses.Buttons & GamePadButtons.Cross) != 0 && countdown == 0)
+				{
+					dpos = position;
+					dynamite.Position = dpos;
+					dynamite.Visible = true;
+					countdown = 60;
+				}
+			}
+			if(countdown > 0)
+			{
+				countdown--;
+				if(countdown == 0)
+				{
+					boomplayer.Play();
+					dynamite.Visible = false;
+					foreach(SpriteTile enemy in enemies)
+					{
+						if(enemy.Visible && InReach(enemy.Position))
+						{
+							enemy.Visible = false;
+							enemycount--;
+						}
+					}
+					if(InReach(position))
+					{
+						squish = 1;
+					}
+					if(enemycount == 0)
+					{
+						noenemy = 1;
+					}
+				}
+			}
+		}
+		
+		private bool InReach(Sce.PlayStation.Core.Vector2 at)
+		{
+			return Math.Abs(at.X - dpos.X) <= tilesize && Math.Abs(at.Y - dpos.Y) <= tilesize;
+		}
 		
 		/// <summary>
 		/// Finalizer that releases sounds and textures, then removes child nodes together with
@@ -162,6 +314,7 @@ namespace SpriteTest
 					steppe2 = 1;
 				}
 				
+				Play();
 			}
 			
 			// StartPressed is a latch: a held Start opens the menu once and is cleared only when

@@ -23,6 +23,14 @@ namespace SpriteTest
 		private TextureInfo howto_textinfo;
 		private SpriteTile howtoplay;
 		
+		public StageSelect()
+		{
+			howto_textinfo = new TextureInfo("/Application/assets/howto.png");
+			howtoplay = new SpriteTile(howto_textinfo);
+			AddChild(howtoplay);
+			ScheduleUpdate();
+		}
+		
 		
 		public override void Update(float dt)
 		

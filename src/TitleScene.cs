@@ -25,6 +25,18 @@ namespace SpriteTest
 		private SpriteTile titlescreen;
 		private int blink;
 		
+		public TitleScene()
+		{
+			title_textinfo = new TextureInfo("/Application/assets/title.png");
+			pressx_textinfo = new TextureInfo("/Application/assets/pressx.png");
+			titlescreen = new SpriteTile(title_textinfo);
+			pressx = new SpriteTile(pressx_textinfo);
+			pressx.Position = new Vector2(380, 100);
+			AddChild(titlescreen);
+			AddChild(pressx);
+			ScheduleUpdate();
+		}
+		
 		public override void Update(float dt)
 		{
 			GamePadData gamePadData = GamePad.GetData(0);
