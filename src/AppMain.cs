@@ -43,6 +43,10 @@ namespace SpriteTest
 
 		public static void Initialize()
 		{
+			if(graphics != null)
+			{
+				graphics.Dispose();
+			}
 			graphics = new GraphicsContext();
 		}
 

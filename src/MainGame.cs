@@ -241,6 +241,9 @@ namespace SpriteTest
 			bgm.Dispose();
 			bgmPlayer.Dispose();
 			dude_tinfo.Dispose();
+			dudette_tinfo.Dispose();
+			brotha_tinfo.Dispose();
+			sista_tinfo.Dispose();
 			bomb_tinfo.Dispose();
 			ground_tinfo.Dispose();
 			dud_tinfo.Dispose();
@@ -409,6 +412,9 @@ namespace SpriteTest
 				block_tinfo.Dispose();
 				durd_tinfo.Dispose();
 				howto_textinfo.Dispose();
+				brotha_tinfo.Dispose();
+				sista_tinfo.Dispose();
+				GC.SuppressFinalize(this);
 				if(levelcomplete == 1)
 				{
 					Director.Instance.ReplaceScene(new LevelTransition(stage));
@@ -432,6 +438,9 @@ namespace SpriteTest
 					bgm.Dispose();
 					bgmPlayer.Dispose();
 					dude_tinfo.Dispose();
+					dudette_tinfo.Dispose();
+					brotha_tinfo.Dispose();
+					sista_tinfo.Dispose();
 					bomb_tinfo.Dispose();
 					ground_tinfo.Dispose();
 					dud_tinfo.Dispose();
@@ -439,6 +448,7 @@ namespace SpriteTest
 					block_tinfo.Dispose();
 					durd_tinfo.Dispose();
 					howto_textinfo.Dispose();
+					GC.SuppressFinalize(this);
 					stagetext = System.Convert.ToString(stage);
 					File.WriteAllText(SAVE_FILE1,stagetext);
 					Director.Instance.ReplaceScene(new LevelSelect(stage));

@@ -115,6 +115,10 @@ namespace Sce.PlayStation.Core.Graphics
 		public void SwapBuffers()
 		{
 		}
+
+		public void Dispose()
+		{
+		}
 	}
 }
 
