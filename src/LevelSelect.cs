@@ -118,7 +118,7 @@ namespace SpriteTest
 			dude = new SpriteTile(dude_tinfo);
 			dude.Position = position;
 			lr = new SpriteTile(lr_tinfo);
-			lr.Position = new Vector2(position.X - 64, position.Y);
+			lr.Position = new Vector2(position.X - tilesize, position.Y);
 			levelnum2 = new Label("", fontmap);
 			levelnum2.Color = Colors.Black;
 			levelnum2.Position = new Vector2(402, 498);

@@ -322,7 +322,7 @@ namespace SpriteTest
 			
 			// StartPressed is a latch: a held Start opens the menu once and is cleared only when
 			// Start is released.
-			if (((int)presses.Buttons & (int)GamePadButtons.Start) !=0)
+			if ((presses.Buttons & GamePadButtons.Start) !=0)
 			{
 				if(Director.Instance.CurrentScene.IsRunning)
 				{
@@ -352,7 +352,7 @@ namespace SpriteTest
 			
 			// Start or Triangle closes the menu. Because of the latch, closing with Start needs a
 			// release after the press that opened it.
-			if (((int)presses.Buttons & ((int)GamePadButtons.Start|(int)GamePadButtons.Triangle)) !=0)
+			if ((presses.Buttons & (GamePadButtons.Start|GamePadButtons.Triangle)) !=0)
 			{
 				if(paused)
 				{
@@ -426,7 +426,7 @@ namespace SpriteTest
 			}
 			// Select acts only while the menu is open. It saves the current stage to the stage
 			// file and returns to level select.
-			if (((int)presses.Buttons&((int)GamePadButtons.Select)) !=0)
+			if ((presses.Buttons&GamePadButtons.Select) !=0)
 			{
 				if(paused)
 				{
