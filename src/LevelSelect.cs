@@ -20,8 +20,8 @@ namespace SpriteTest
 		/// <summary>
 		/// Holds the chosen character as decimal text, rewritten each time a level is entered.
 		/// </summary>
-		const string SAVE_FILE3 = "/Documents/character.dat";
-		const string SAVE_FILE2 = "/Documents/unlock.dat";
+		const string CHARACTER_FILE = "/Documents/character.dat";
+		const string UNLOCK_FILE = "/Documents/unlock.dat";
 		~LevelSelect()
 		{
 			RemoveAllChildren(true);
@@ -88,9 +88,9 @@ namespace SpriteTest
 		public LevelSelect(int cursor)
 		{
 			this.cursor = cursor;
-			unlockedtext = File.Exists(SAVE_FILE2) ? File.ReadAllText(SAVE_FILE2) : "1";
+			unlockedtext = File.Exists(UNLOCK_FILE) ? File.ReadAllText(UNLOCK_FILE) : "1";
 			unlocked = Convert.ToInt32(unlockedtext);
-			charactertext = File.Exists(SAVE_FILE3) ? File.ReadAllText(SAVE_FILE3) : "1";
+			charactertext = File.Exists(CHARACTER_FILE) ? File.ReadAllText(CHARACTER_FILE) : "1";
 			character = Convert.ToInt32(charactertext);
 			ground_tinfo = new TextureInfo("/Application/assets/ground.png");
 			cave_tinfo = new TextureInfo("/Application/assets/cave.png");
@@ -179,7 +179,7 @@ namespace SpriteTest
 					charactertext = Convert.ToString(character);
 					// The character is saved before the scene change so the next scene can read it
 					// from the file.
-					File.WriteAllText(SAVE_FILE3, charactertext);
+					File.WriteAllText(CHARACTER_FILE, charactertext);
 					if(cursor == 52)                    
 					{                                                
 						Director.Instance.ReplaceScene(new DudeSwarm());
@@ -232,7 +232,7 @@ namespace SpriteTest
 										if(previous == cursor)                    
 				                		{
 											charactertext = Convert.ToString(character);
-											File.WriteAllText(SAVE_FILE3, charactertext);
+											File.WriteAllText(CHARACTER_FILE, charactertext);
 											if(cursor == 52)                    
 											{                                                
 												Director.Instance.ReplaceScene(new DudeSwarm());

@@ -16,9 +16,9 @@ namespace SpriteTest
 	/// </summary>
 	public class MainGame : Scene
 	{
-		private const string SAVE_FILE1 = "/Documents/stage.dat";
-		private const string SAVE_FILE2 = "/Documents/unlock.dat";
-		private const string SAVE_FILE3 = "/Documents/character.dat";
+		private const string STAGE_FILE = "/Documents/stage.dat";
+		private const string UNLOCK_FILE = "/Documents/unlock.dat";
+		private const string CHARACTER_FILE = "/Documents/character.dat";
 		private string stagetext;
 		private int unlocked;
 		private string charactertext;
@@ -30,7 +30,7 @@ namespace SpriteTest
 		private TextureInfo dude_tinfo, dudette_tinfo,bomb_tinfo, ground_tinfo, dud_tinfo, rock_tinfo, block_tinfo, durd_tinfo, howto_textinfo, brotha_tinfo, sista_tinfo, level1_tinfo, level2_tinfo, level9_tinfo, level10_tinfo;
 		private SpriteTile dude, dynamite, dynamite2, ground, howtoplay, level1, level2, level9, level10;
 		private SpriteList Menudude, Menubomb;
-		private Label pausemenu, Start, Select, Trangle;
+		private Label pausemenu, Start, Select, Triangle;
 		
 		private GamePadData presses;
 		private Sce.PlayStation.Core.Imaging.Font font { get; set; }
@@ -82,9 +82,9 @@ namespace SpriteTest
 		public MainGame(int stage)
 		{
 			this.stage = stage;
-			stagetext = File.Exists(SAVE_FILE2) ? File.ReadAllText(SAVE_FILE2) : "1";
+			stagetext = File.Exists(UNLOCK_FILE) ? File.ReadAllText(UNLOCK_FILE) : "1";
 			unlocked = Convert.ToInt32(stagetext);
-			charactertext = File.Exists(SAVE_FILE3) ? File.ReadAllText(SAVE_FILE3) : "1";
+			charactertext = File.Exists(CHARACTER_FILE) ? File.ReadAllText(CHARACTER_FILE) : "1";
 			character = Convert.ToInt32(charactertext);
 			dude_tinfo = new TextureInfo("/Application/assets/dude.png");
 			dudette_tinfo = new TextureInfo("/Application/assets/dudette.png");
@@ -147,9 +147,9 @@ namespace SpriteTest
 			Start.Position = new Sce.PlayStation.Core.Vector2(380, 200);
 			Select = new Label("Select: Level Select", fontmap);
 			Select.Position = new Sce.PlayStation.Core.Vector2(380, 160);
-			Trangle = new Label("Triangle: Resume", fontmap);
-			Trangle.Position = new Sce.PlayStation.Core.Vector2(380, 120);
-			foreach(Node node in new Node[] {howtoplay, Menudude, Menubomb, pausemenu, Start, Select, Trangle})
+			Triangle = new Label("Triangle: Resume", fontmap);
+			Triangle.Position = new Sce.PlayStation.Core.Vector2(380, 120);
+			foreach(Node node in new Node[] {howtoplay, Menudude, Menubomb, pausemenu, Start, Select, Triangle})
 			{
 				node.Visible = false;
 				AddChild(node);
@@ -340,7 +340,7 @@ namespace SpriteTest
 							pausemenu.Visible=true;
 							Start.Visible=true;
 							Select.Visible=true;
-							Trangle.Visible=true;
+							Triangle.Visible=true;
 						}
 					}
 				}
@@ -365,7 +365,7 @@ namespace SpriteTest
 						pausemenu.Visible=false;
 						Start.Visible=false;
 						Select.Visible=false;
-						Trangle.Visible=false;
+						Triangle.Visible=false;
 						paused = false;
 					}
 				}
@@ -393,7 +393,7 @@ namespace SpriteTest
 					if(stage >= unlocked)
 					{
 						stagetext = System.Convert.ToString(stage);
-						File.WriteAllText(SAVE_FILE2,stagetext);
+						File.WriteAllText(UNLOCK_FILE,stagetext);
 					}
 				}
 				// Child nodes are removed before their textures and sounds are disposed.
@@ -450,7 +450,7 @@ namespace SpriteTest
 					howto_textinfo.Dispose();
 					GC.SuppressFinalize(this);
 					stagetext = System.Convert.ToString(stage);
-					File.WriteAllText(SAVE_FILE1,stagetext);
+					File.WriteAllText(STAGE_FILE,stagetext);
 					Director.Instance.ReplaceScene(new LevelSelect(stage));
 				}
 					
